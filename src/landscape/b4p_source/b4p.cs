@@ -937,7 +937,7 @@ namespace Dbasic
 				var__loadcards7274710_end = 6;
 				var__loadcards7274710_step = 1;
 				var__loadcards = System.Convert.ToString(var__loadcards7274710_start, cul);
-				while ((var__loadcards7274710_step >= 0 && (var__loadcards == "" ? 0 : Double.Parse(var__loadcards, cul)) <= (var__loadcards7274710_stop = var__loadcards7274710_end)) || (var__loadcards7274710_step < 0 && (var__loadcards == "" ? 0 : Double.Parse(var__loadcards, cul)) >= (var__loadcards7274710_stop = var__loadcards7274710_end))) {
+				while (!__main_newbutton.Enabled && ((var__loadcards7274710_step >= 0 && (var__loadcards == "" ? 0 : Double.Parse(var__loadcards, cul)) <= (var__loadcards7274710_stop = var__loadcards7274710_end)) || (var__loadcards7274710_step < 0 && (var__loadcards == "" ? 0 : Double.Parse(var__loadcards, cul)) >= (var__loadcards7274710_stop = var__loadcards7274710_end)))) {
 					((CEnhancedImageButton)htControls["_" + Dbasic.Other.FixRuntimeControlName(var__main_ibstr + var__loadcards, "main").ToLower(cul)]).Enabled = Boolean.Parse("true".ToLower(cul));
 					double LoopVar7274710 = (var__loadcards == "" ? 0 : Double.Parse(var__loadcards, cul)) + var__loadcards7274710_step;
 					var__loadcards = LoopVar7274710.ToString(cul);
@@ -1060,6 +1060,7 @@ namespace Dbasic
 		{
 			try
 			{
+				var__main_selections = 0;
 				__main_dealcard("1");
 				Thread.Sleep((int)(250));
 				__main_dealcard("2");
