@@ -17,7 +17,7 @@ public class ProgramTests
 			Assert.Equal("Thirteens", form.Text);
 			Assert.True(form.Visible);
 			Assert.Equal(Color.FromArgb(-16744448), form.BackColor);
-			Assert.Equal(Path.GetDirectoryName(new Uri(typeof(b4p).Assembly.CodeBase).LocalPath), program.b4pdir);
+			Assert.Equal(Thirteens.Folder, program.b4pdir);
 			Assert.Equal("false", b4p.cPPC);
 			for (int pile = 1; pile <= 5; pile++)
 				Assert.Same(Thirteens.Image(program, 60), Thirteens.Pile(program, pile).MyBitmap);

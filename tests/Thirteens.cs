@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
@@ -13,6 +14,9 @@ using Dbasic.EnhancedControls;
 // Starts Thirteens as Main does and acts on its real controls from its own message loop.
 static class Thirteens
 {
+	// The folder of the exe, where the program looks up its files.
+	public static readonly string Folder = Path.GetDirectoryName(new Uri(typeof(b4p).Assembly.CodeBase).LocalPath);
+
 	// Runs the program until act is done, then closes it; returns the text of each error box it showed, each answered No.
 	public static List<string> Run(Action<b4p> act)
 	{
