@@ -17,6 +17,12 @@ public class GameTests
 		return (CEnhancedButton)program.htControls["__main_" + name];
 	}
 
+	static void NewGame(b4p program, params int[] ranks)
+	{
+		Thirteens.Arrange(program, ranks);
+		Button(program, "newbutton").PerformClick();
+	}
+
 	static void Deal(b4p program, int times)
 	{
 		for (int i = 0; i < times; i++)
@@ -49,8 +55,7 @@ public class GameTests
 	{
 		Assert.Empty(Thirteens.Run(delegate(b4p program)
 		{
-			Thirteens.Arrange(program, clearable);
-			Button(program, "newbutton").PerformClick();
+			NewGame(program, clearable);
 			int[] deck = Thirteens.Field<int[]>(program, "var__main_deck");
 			Deal(program, 8);
 			Assert.Equal("7", ((CEnhancedLabel)program.htControls["__main_remainder"]).Text);
@@ -73,8 +78,7 @@ public class GameTests
 	{
 		Assert.Empty(Thirteens.Run(delegate(b4p program)
 		{
-			Thirteens.Arrange(program, clearable);
-			Button(program, "newbutton").PerformClick();
+			NewGame(program, clearable);
 			Deal(program, 1);
 			int[] deck = Thirteens.Field<int[]>(program, "var__main_deck");
 			Thirteens.Click(program, 1);
@@ -95,8 +99,7 @@ public class GameTests
 	{
 		Assert.Empty(Thirteens.Run(delegate(b4p program)
 		{
-			Thirteens.Arrange(program, clearable);
-			Button(program, "newbutton").PerformClick();
+			NewGame(program, clearable);
 			Thirteens.Click(program, 4);
 			Deal(program, 1);
 			Thirteens.Click(program, 4, 5);
@@ -116,8 +119,7 @@ public class GameTests
 	{
 		Assert.Empty(Thirteens.Run(delegate(b4p program)
 		{
-			Thirteens.Arrange(program, clearable);
-			Button(program, "newbutton").PerformClick();
+			NewGame(program, clearable);
 			int[] deck = Thirteens.Field<int[]>(program, "var__main_deck");
 			Thirteens.Click(program, 1, 2, 1);
 			Assert.Same(Thirteens.Image(program, deck[1]), Thirteens.Pile(program, 1).MyBitmap);
@@ -131,8 +133,7 @@ public class GameTests
 	{
 		Assert.Empty(Thirteens.Run(delegate(b4p program)
 		{
-			Thirteens.Arrange(program, clearable);
-			Button(program, "newbutton").PerformClick();
+			NewGame(program, clearable);
 			Assert.Equal("   1 Left", Thirteens.Pile(program, 1).Text);
 			Deal(program, 1);
 			Assert.Equal("KC 2 Left", Thirteens.Pile(program, 1).Text);
@@ -153,8 +154,7 @@ public class GameTests
 	{
 		Assert.Empty(Thirteens.Run(delegate(b4p program)
 		{
-			Thirteens.Arrange(program, clearable);
-			Button(program, "newbutton").PerformClick();
+			NewGame(program, clearable);
 			Thirteens.Click(program, 1, 2, 3, 4, 5);
 			Deal(program, 1);
 			Thirteens.Click(program, 1, 2, 3);
@@ -182,8 +182,7 @@ public class GameTests
 	{
 		Assert.Empty(Thirteens.Run(delegate(b4p program)
 		{
-			Thirteens.Arrange(program, 1, 1, 1, 1, 2, 2, 2);
-			Button(program, "newbutton").PerformClick();
+			NewGame(program, 1, 1, 1, 1, 2, 2, 2);
 			Deal(program, 9);
 			Assert.Equal(new[] { "10", "10", "10", "10", "10", "1", "1" }, Thirteens.Field<string[]>(program, "var__main_tableaudepth"));
 			AssertGameOver(program);
