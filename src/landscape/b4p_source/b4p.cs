@@ -676,12 +676,12 @@ namespace Dbasic
 		{
 			try
 			{
-				double var__loadcards7257088_start = 0;
-				double var__loadcards7257088_end = 0;
-				double var__loadcards7257088_step = 1;
-				double var__loadcards7257088_stop = 0;
+				double var__main_i7257088_start = 0;
+				double var__main_i7257088_end = 0;
+				double var__main_i7257088_step = 1;
+				double var__main_i7257088_stop = 0;
 
-				string var__loadcards ;
+				string var__main_i ;
 				__main_imagelist1.Clear();
 
 				htStreams.Add("_main_c1", new CStreamRandom(System.IO.Path.Combine(b4pdir, "Deck58x82x61.dat"), FileMode.OpenOrCreate, FileAccess.ReadWrite));
@@ -689,23 +689,23 @@ namespace Dbasic
 				__main_bin = new BinaryFile.BinaryFile((Stream)htStreams["_main_c1"], Boolean.Parse("true".ToLower(cul)));
 				htControls["__main_bin"] = __main_bin;
 				CEnhancedObject.htShemotAzamim[__main_bin] = "__main_bin";
-				var__loadcards = "0";
-				var__loadcards7257088_start = var__loadcards7257088_stop = (double)(var__main_maximage);
-				double var__loadcards7257088_value = (var__loadcards == "" ? 0 : Double.Parse(var__loadcards, cul));
-				while ((var__loadcards7257088_step >= 0 && var__loadcards7257088_value <= var__loadcards7257088_stop) || (var__loadcards7257088_step < 0 && var__loadcards7257088_value >= var__loadcards7257088_stop)) {
+				var__main_i = "0";
+				var__main_i7257088_start = var__main_i7257088_stop = (double)(var__main_maximage);
+				double var__main_i7257088_value = (var__main_i == "" ? 0 : Double.Parse(var__main_i, cul));
+				while ((var__main_i7257088_step >= 0 && var__main_i7257088_value <= var__main_i7257088_stop) || (var__main_i7257088_step < 0 && var__main_i7257088_value >= var__main_i7257088_stop)) {
 					__main_imagelist1.Add(Other.GetBitmapFromString(__main_bin.RetrieveImage()));
-					var__loadcards = (var__loadcards7257088_value = (var__loadcards == "" ? 0 : Double.Parse(var__loadcards, cul)) + var__loadcards7257088_step).ToString(cul);
+					var__main_i = (var__main_i7257088_value = (var__main_i == "" ? 0 : Double.Parse(var__main_i, cul)) + var__main_i7257088_step).ToString(cul);
 				}
 				if (htStreams.Contains("_main_c1")) {((IStream)htStreams["_main_c1"]).Close();htStreams.Remove("_main_c1");System.GC.Collect();}
 
-				var__loadcards7257088_start = 0;
-				var__loadcards7257088_end = (double)(var__main_deck.GetLength(0) - 1);
-				var__loadcards7257088_step = 1;
-				var__loadcards = System.Convert.ToString(var__loadcards7257088_start, cul);
-				while ((var__loadcards7257088_step >= 0 && (var__loadcards == "" ? 0 : Double.Parse(var__loadcards, cul)) <= (var__loadcards7257088_stop = var__loadcards7257088_end)) || (var__loadcards7257088_step < 0 && (var__loadcards == "" ? 0 : Double.Parse(var__loadcards, cul)) >= (var__loadcards7257088_stop = var__loadcards7257088_end))) {
-					var__main_deck[(int)((var__loadcards == "" ? 0 : Double.Parse(var__loadcards, cul)))] = (int)((var__loadcards == "" ? 0 : Double.Parse(var__loadcards, cul)));
-					double LoopVar7257088 = (var__loadcards == "" ? 0 : Double.Parse(var__loadcards, cul)) + var__loadcards7257088_step;
-					var__loadcards = LoopVar7257088.ToString(cul);
+				var__main_i7257088_start = 0;
+				var__main_i7257088_end = (double)(var__main_deck.GetLength(0) - 1);
+				var__main_i7257088_step = 1;
+				var__main_i = System.Convert.ToString(var__main_i7257088_start, cul);
+				while ((var__main_i7257088_step >= 0 && (var__main_i == "" ? 0 : Double.Parse(var__main_i, cul)) <= (var__main_i7257088_stop = var__main_i7257088_end)) || (var__main_i7257088_step < 0 && (var__main_i == "" ? 0 : Double.Parse(var__main_i, cul)) >= (var__main_i7257088_stop = var__main_i7257088_end))) {
+					var__main_deck[(int)((var__main_i == "" ? 0 : Double.Parse(var__main_i, cul)))] = (int)((var__main_i == "" ? 0 : Double.Parse(var__main_i, cul)));
+					double LoopVar7257088 = (var__main_i == "" ? 0 : Double.Parse(var__main_i, cul)) + var__main_i7257088_step;
+					var__main_i = LoopVar7257088.ToString(cul);
 				}
 
 				var__main_backstr = "52";
@@ -723,35 +723,35 @@ namespace Dbasic
 		{
 			try
 			{
-				double var__loadcards7256208_start = 0;
-				double var__loadcards7256208_end = 0;
-				double var__loadcards7256208_step = 1;
-				double var__loadcards7256208_stop = 0;
-				double var__loadcards7256294_start = 0;
-				double var__loadcards7256294_end = 0;
-				double var__loadcards7256294_step = 1;
-				double var__loadcards7256294_stop = 0;
+				double var__main_i7256208_start = 0;
+				double var__main_i7256208_end = 0;
+				double var__main_i7256208_step = 1;
+				double var__main_i7256208_stop = 0;
+				double var__main_i7256294_start = 0;
+				double var__main_i7256294_end = 0;
+				double var__main_i7256294_step = 1;
+				double var__main_i7256294_stop = 0;
 
 
-				string var__loadcards ;
-				var__loadcards7256208_start = 0;
-				var__loadcards7256208_end = (double)(var__main_tableaudepth.GetLength(0) - 1);
-				var__loadcards7256208_step = 1;
-				var__loadcards = System.Convert.ToString(var__loadcards7256208_start, cul);
-				while ((var__loadcards7256208_step >= 0 && (var__loadcards == "" ? 0 : Double.Parse(var__loadcards, cul)) <= (var__loadcards7256208_stop = var__loadcards7256208_end)) || (var__loadcards7256208_step < 0 && (var__loadcards == "" ? 0 : Double.Parse(var__loadcards, cul)) >= (var__loadcards7256208_stop = var__loadcards7256208_end))) {
-					var__main_tableaudepth[(int)((var__loadcards == "" ? 0 : Double.Parse(var__loadcards, cul)))] = "0";
-					double LoopVar7256208 = (var__loadcards == "" ? 0 : Double.Parse(var__loadcards, cul)) + var__loadcards7256208_step;
-					var__loadcards = LoopVar7256208.ToString(cul);
+				string var__main_i ;
+				var__main_i7256208_start = 0;
+				var__main_i7256208_end = (double)(var__main_tableaudepth.GetLength(0) - 1);
+				var__main_i7256208_step = 1;
+				var__main_i = System.Convert.ToString(var__main_i7256208_start, cul);
+				while ((var__main_i7256208_step >= 0 && (var__main_i == "" ? 0 : Double.Parse(var__main_i, cul)) <= (var__main_i7256208_stop = var__main_i7256208_end)) || (var__main_i7256208_step < 0 && (var__main_i == "" ? 0 : Double.Parse(var__main_i, cul)) >= (var__main_i7256208_stop = var__main_i7256208_end))) {
+					var__main_tableaudepth[(int)((var__main_i == "" ? 0 : Double.Parse(var__main_i, cul)))] = "0";
+					double LoopVar7256208 = (var__main_i == "" ? 0 : Double.Parse(var__main_i, cul)) + var__main_i7256208_step;
+					var__main_i = LoopVar7256208.ToString(cul);
 				}
-				var__loadcards7256294_start = 1;
-				var__loadcards7256294_end = 5;
-				var__loadcards7256294_step = 1;
-				var__loadcards = System.Convert.ToString(var__loadcards7256294_start, cul);
-				while ((var__loadcards7256294_step >= 0 && (var__loadcards == "" ? 0 : Double.Parse(var__loadcards, cul)) <= (var__loadcards7256294_stop = var__loadcards7256294_end)) || (var__loadcards7256294_step < 0 && (var__loadcards == "" ? 0 : Double.Parse(var__loadcards, cul)) >= (var__loadcards7256294_stop = var__loadcards7256294_end))) {
-					((CEnhancedImageButton)htControls["_" + Dbasic.Other.FixRuntimeControlName(var__main_ibstr + var__loadcards, "main").ToLower(cul)]).Text = "";
-					((CEnhancedImageButton)htControls["_" + Dbasic.Other.FixRuntimeControlName(var__main_ibstr + var__loadcards, "main").ToLower(cul)]).MyBitmap = Other.GetBitmapFromString(__main_imagelist1[(int)(var__main_maximage)]);
-					double LoopVar7256294 = (var__loadcards == "" ? 0 : Double.Parse(var__loadcards, cul)) + var__loadcards7256294_step;
-					var__loadcards = LoopVar7256294.ToString(cul);
+				var__main_i7256294_start = 1;
+				var__main_i7256294_end = 5;
+				var__main_i7256294_step = 1;
+				var__main_i = System.Convert.ToString(var__main_i7256294_start, cul);
+				while ((var__main_i7256294_step >= 0 && (var__main_i == "" ? 0 : Double.Parse(var__main_i, cul)) <= (var__main_i7256294_stop = var__main_i7256294_end)) || (var__main_i7256294_step < 0 && (var__main_i == "" ? 0 : Double.Parse(var__main_i, cul)) >= (var__main_i7256294_stop = var__main_i7256294_end))) {
+					((CEnhancedImageButton)htControls["_" + Dbasic.Other.FixRuntimeControlName(var__main_ibstr + var__main_i, "main").ToLower(cul)]).Text = "";
+					((CEnhancedImageButton)htControls["_" + Dbasic.Other.FixRuntimeControlName(var__main_ibstr + var__main_i, "main").ToLower(cul)]).MyBitmap = Other.GetBitmapFromString(__main_imagelist1[(int)(var__main_maximage)]);
+					double LoopVar7256294 = (var__main_i == "" ? 0 : Double.Parse(var__main_i, cul)) + var__main_i7256294_step;
+					var__main_i = LoopVar7256294.ToString(cul);
 				}
 				__main_imagebutton6.MyBitmap = Other.GetBitmapFromString(__main_imagelist1[(int)(var__main_backs)]);
 				__main_imagebutton7.Visible = Boolean.Parse("false".ToLower(cul));
@@ -770,45 +770,45 @@ namespace Dbasic
 			{
 				string var__main_randstr = "";
 				int var__main_randcard = 0;
-				double var__loadcards7270139_start = 0;
-				double var__loadcards7270139_end = 0;
-				double var__loadcards7270139_step = 1;
-				double var__loadcards7270139_stop = 0;
-				double var__loadcards7270381_start = 0;
-				double var__loadcards7270381_end = 0;
-				double var__loadcards7270381_step = 1;
-				double var__loadcards7270381_stop = 0;
+				double var__main_i7270139_start = 0;
+				double var__main_i7270139_end = 0;
+				double var__main_i7270139_step = 1;
+				double var__main_i7270139_stop = 0;
+				double var__main_i7270381_start = 0;
+				double var__main_i7270381_end = 0;
+				double var__main_i7270381_step = 1;
+				double var__main_i7270381_stop = 0;
 
 
-				string var__loadcards ;
+				string var__main_i ;
 				__main_newbutton.Enabled = Boolean.Parse("false".ToLower(cul));
 				__main_hintsbox.Enabled = Boolean.Parse("false".ToLower(cul));
 				__main_cleartable();
 				Other.Sound(System.IO.Path.Combine(b4pdir, "Shuffle.wav"));
 				__main_remainder.Text = "52";
 				Thread.Sleep((int)(500));
-				var__loadcards7270139_start = 0;
-				var__loadcards7270139_end = (double)(var__main_deck.GetLength(0) - 1);
-				var__loadcards7270139_step = 1;
-				var__loadcards = System.Convert.ToString(var__loadcards7270139_start, cul);
-				while ((var__loadcards7270139_step >= 0 && (var__loadcards == "" ? 0 : Double.Parse(var__loadcards, cul)) <= (var__loadcards7270139_stop = var__loadcards7270139_end)) || (var__loadcards7270139_step < 0 && (var__loadcards == "" ? 0 : Double.Parse(var__loadcards, cul)) >= (var__loadcards7270139_stop = var__loadcards7270139_end))) {
+				var__main_i7270139_start = 0;
+				var__main_i7270139_end = (double)(var__main_deck.GetLength(0) - 1);
+				var__main_i7270139_step = 1;
+				var__main_i = System.Convert.ToString(var__main_i7270139_start, cul);
+				while ((var__main_i7270139_step >= 0 && (var__main_i == "" ? 0 : Double.Parse(var__main_i, cul)) <= (var__main_i7270139_stop = var__main_i7270139_end)) || (var__main_i7270139_step < 0 && (var__main_i == "" ? 0 : Double.Parse(var__main_i, cul)) >= (var__main_i7270139_stop = var__main_i7270139_end))) {
 					var__main_randstr = rnd.Next(0, (int)((double)var__main_deck.GetLength(0))).ToString(cul);
 					var__main_randcard = var__main_deck[(int)(var__main_randstr == "" ? 0 : Double.Parse(var__main_randstr, cul))];
-					var__main_deck[(int)(var__main_randstr == "" ? 0 : Double.Parse(var__main_randstr, cul))] = var__main_deck[(int)((var__loadcards == "" ? 0 : Double.Parse(var__loadcards, cul)))];
-					var__main_deck[(int)((var__loadcards == "" ? 0 : Double.Parse(var__loadcards, cul)))] = var__main_randcard;
-					double LoopVar7270139 = (var__loadcards == "" ? 0 : Double.Parse(var__loadcards, cul)) + var__loadcards7270139_step;
-					var__loadcards = LoopVar7270139.ToString(cul);
+					var__main_deck[(int)(var__main_randstr == "" ? 0 : Double.Parse(var__main_randstr, cul))] = var__main_deck[(int)((var__main_i == "" ? 0 : Double.Parse(var__main_i, cul)))];
+					var__main_deck[(int)((var__main_i == "" ? 0 : Double.Parse(var__main_i, cul)))] = var__main_randcard;
+					double LoopVar7270139 = (var__main_i == "" ? 0 : Double.Parse(var__main_i, cul)) + var__main_i7270139_step;
+					var__main_i = LoopVar7270139.ToString(cul);
 				}
 				var__main_nextcard = 0;
 				__main_dealcards();
-				var__loadcards7270381_start = 1;
-				var__loadcards7270381_end = 6;
-				var__loadcards7270381_step = 1;
-				var__loadcards = System.Convert.ToString(var__loadcards7270381_start, cul);
-				while ((var__loadcards7270381_step >= 0 && (var__loadcards == "" ? 0 : Double.Parse(var__loadcards, cul)) <= (var__loadcards7270381_stop = var__loadcards7270381_end)) || (var__loadcards7270381_step < 0 && (var__loadcards == "" ? 0 : Double.Parse(var__loadcards, cul)) >= (var__loadcards7270381_stop = var__loadcards7270381_end))) {
-					((CEnhancedImageButton)htControls["_" + Dbasic.Other.FixRuntimeControlName(var__main_ibstr + var__loadcards, "main").ToLower(cul)]).Enabled = Boolean.Parse("true".ToLower(cul));
-					double LoopVar7270381 = (var__loadcards == "" ? 0 : Double.Parse(var__loadcards, cul)) + var__loadcards7270381_step;
-					var__loadcards = LoopVar7270381.ToString(cul);
+				var__main_i7270381_start = 1;
+				var__main_i7270381_end = 6;
+				var__main_i7270381_step = 1;
+				var__main_i = System.Convert.ToString(var__main_i7270381_start, cul);
+				while ((var__main_i7270381_step >= 0 && (var__main_i == "" ? 0 : Double.Parse(var__main_i, cul)) <= (var__main_i7270381_stop = var__main_i7270381_end)) || (var__main_i7270381_step < 0 && (var__main_i == "" ? 0 : Double.Parse(var__main_i, cul)) >= (var__main_i7270381_stop = var__main_i7270381_end))) {
+					((CEnhancedImageButton)htControls["_" + Dbasic.Other.FixRuntimeControlName(var__main_ibstr + var__main_i, "main").ToLower(cul)]).Enabled = Boolean.Parse("true".ToLower(cul));
+					double LoopVar7270381 = (var__main_i == "" ? 0 : Double.Parse(var__main_i, cul)) + var__main_i7270381_step;
+					var__main_i = LoopVar7270381.ToString(cul);
 				}
 				__main_imagebutton6.Text = "Deal";
 				__main_imagebutton6.Font = new Font(__main_imagebutton6.Font.Name, 12, __main_imagebutton6.Font.Style);
@@ -891,25 +891,25 @@ namespace Dbasic
 		{
 			try
 			{
-				double var__loadcards7273543_start = 1;
-				double var__loadcards7273543_end = 6;
-				double var__loadcards7273543_step = 1;
-				double var__loadcards7273543_stop = 0;
-				double var__loadcards7274710_start = 1;
-				double var__loadcards7274710_end = 6;
-				double var__loadcards7274710_step = 1;
-				double var__loadcards7274710_stop = 0;
+				double var__main_i7273543_start = 1;
+				double var__main_i7273543_end = 6;
+				double var__main_i7273543_step = 1;
+				double var__main_i7273543_stop = 0;
+				double var__main_i7274710_start = 1;
+				double var__main_i7274710_end = 6;
+				double var__main_i7274710_step = 1;
+				double var__main_i7274710_stop = 0;
 
 
-				string var__loadcards ;
-				var__loadcards7273543_start = 1;
-				var__loadcards7273543_end = 6;
-				var__loadcards7273543_step = 1;
-				var__loadcards = System.Convert.ToString(var__loadcards7273543_start, cul);
-				while ((var__loadcards7273543_step >= 0 && (var__loadcards == "" ? 0 : Double.Parse(var__loadcards, cul)) <= (var__loadcards7273543_stop = var__loadcards7273543_end)) || (var__loadcards7273543_step < 0 && (var__loadcards == "" ? 0 : Double.Parse(var__loadcards, cul)) >= (var__loadcards7273543_stop = var__loadcards7273543_end))) {
-					((CEnhancedImageButton)htControls["_" + Dbasic.Other.FixRuntimeControlName(var__main_ibstr + var__loadcards, "main").ToLower(cul)]).Enabled = Boolean.Parse("false".ToLower(cul));
-					double LoopVar7273543 = (var__loadcards == "" ? 0 : Double.Parse(var__loadcards, cul)) + var__loadcards7273543_step;
-					var__loadcards = LoopVar7273543.ToString(cul);
+				string var__main_i ;
+				var__main_i7273543_start = 1;
+				var__main_i7273543_end = 6;
+				var__main_i7273543_step = 1;
+				var__main_i = System.Convert.ToString(var__main_i7273543_start, cul);
+				while ((var__main_i7273543_step >= 0 && (var__main_i == "" ? 0 : Double.Parse(var__main_i, cul)) <= (var__main_i7273543_stop = var__main_i7273543_end)) || (var__main_i7273543_step < 0 && (var__main_i == "" ? 0 : Double.Parse(var__main_i, cul)) >= (var__main_i7273543_stop = var__main_i7273543_end))) {
+					((CEnhancedImageButton)htControls["_" + Dbasic.Other.FixRuntimeControlName(var__main_ibstr + var__main_i, "main").ToLower(cul)]).Enabled = Boolean.Parse("false".ToLower(cul));
+					double LoopVar7273543 = (var__main_i == "" ? 0 : Double.Parse(var__main_i, cul)) + var__main_i7273543_step;
+					var__main_i = LoopVar7273543.ToString(cul);
 				}
 				if (var__main_nextcard < 45)
 				{
@@ -933,14 +933,14 @@ namespace Dbasic
 				{
 					__main_selectcard("6");
 				}
-				var__loadcards7274710_start = 1;
-				var__loadcards7274710_end = 6;
-				var__loadcards7274710_step = 1;
-				var__loadcards = System.Convert.ToString(var__loadcards7274710_start, cul);
-				while (!__main_newbutton.Enabled && ((var__loadcards7274710_step >= 0 && (var__loadcards == "" ? 0 : Double.Parse(var__loadcards, cul)) <= (var__loadcards7274710_stop = var__loadcards7274710_end)) || (var__loadcards7274710_step < 0 && (var__loadcards == "" ? 0 : Double.Parse(var__loadcards, cul)) >= (var__loadcards7274710_stop = var__loadcards7274710_end)))) {
-					((CEnhancedImageButton)htControls["_" + Dbasic.Other.FixRuntimeControlName(var__main_ibstr + var__loadcards, "main").ToLower(cul)]).Enabled = Boolean.Parse("true".ToLower(cul));
-					double LoopVar7274710 = (var__loadcards == "" ? 0 : Double.Parse(var__loadcards, cul)) + var__loadcards7274710_step;
-					var__loadcards = LoopVar7274710.ToString(cul);
+				var__main_i7274710_start = 1;
+				var__main_i7274710_end = 6;
+				var__main_i7274710_step = 1;
+				var__main_i = System.Convert.ToString(var__main_i7274710_start, cul);
+				while (!__main_newbutton.Enabled && ((var__main_i7274710_step >= 0 && (var__main_i == "" ? 0 : Double.Parse(var__main_i, cul)) <= (var__main_i7274710_stop = var__main_i7274710_end)) || (var__main_i7274710_step < 0 && (var__main_i == "" ? 0 : Double.Parse(var__main_i, cul)) >= (var__main_i7274710_stop = var__main_i7274710_end)))) {
+					((CEnhancedImageButton)htControls["_" + Dbasic.Other.FixRuntimeControlName(var__main_ibstr + var__main_i, "main").ToLower(cul)]).Enabled = Boolean.Parse("true".ToLower(cul));
+					double LoopVar7274710 = (var__main_i == "" ? 0 : Double.Parse(var__main_i, cul)) + var__main_i7274710_step;
+					var__main_i = LoopVar7274710.ToString(cul);
 				}
 				return "";
 			}
