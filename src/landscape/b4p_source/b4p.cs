@@ -612,7 +612,7 @@ namespace Dbasic
 				string var__inifiles_thisline = "";
 
 				string tmp0 = ((StreamReader)htStreams["_inifiles_hrfile"]).ReadLine();
-				var__inifiles_thisline = tmp0 == null ? "@eof@" : var__inifiles_thisline = tmp0;
+				var__inifiles_thisline = tmp0 == null ? "@eof@" : tmp0;
 				if (LCompareEqual(var__inifiles_thisline, "@eof@"))
 				{
 					var__inifiles_ltype = var__inifiles_ceof;
@@ -969,7 +969,6 @@ namespace Dbasic
 			{
 				string var__main_depth = "";
 				string var__main_movedepth = "";
-				string var__main_movestr = "";
 
 
 				string tmp0 = var__main_tableaudepth[(int)((var__main_i == "" ? 0 : Double.Parse(var__main_i, cul)) - 1)];
@@ -980,8 +979,7 @@ namespace Dbasic
 					{
 						if ((var__main_i == "" ? 0 : Double.Parse(var__main_i, cul)) > 5)
 							return "";
-						var__main_movestr = var__main_selected[0].ToString(cul);
-						int var__main_move = (int)(var__main_movestr == "" ? 0 : Double.Parse(var__main_movestr, cul));
+						int var__main_move = var__main_selected[0];
 						string tmp1 = var__main_tableaudepth[var__main_move];
 						var__main_movedepth = (tmp1 == null || tmp1 == "") ? "0" : tmp1;
 						int var__main_movetop = (int)(Double.Parse(var__main_movedepth, cul) - 1);
@@ -1020,12 +1018,9 @@ namespace Dbasic
 			{
 				string var__main_tempstr = "";
 				string var__main_depth = "";
-				string var__main_depthstr = "";
-				string var__main_suitstr = "";
 
 
-				var__main_depthstr = (((var__main_i == "" ? 0 : Double.Parse(var__main_i, cul)) - 1)).ToString(cul);
-				int var__main_column = (int)(var__main_depthstr == "" ? 0 : Double.Parse(var__main_depthstr, cul));
+				int var__main_column = (int)((var__main_i == "" ? 0 : Double.Parse(var__main_i, cul)) - 1);
 				string tmp0 = var__main_tableaudepth[var__main_column];
 				var__main_depth = tmp0 == null ? "" : tmp0;
 				if (__main_hintsbox.Checked && !((var__main_i == "" ? 0 : Double.Parse(var__main_i, cul)) > 5) && !LCompareEqual(var__main_depth, "0"))
@@ -1039,10 +1034,8 @@ namespace Dbasic
 					{
 						int var__main_under = (int)((var__main_depth == "" ? 0 : Double.Parse(var__main_depth, cul)) - 2);
 						var__main_tempstr = "A23456789TJQK"[var__main_tableau[var__main_column, var__main_under] - 1].ToString(cul);
-						var__main_suitstr = var__main_tempstr;
-						var__main_tempstr = var__main_suitstr + "CDHS"[var__main_images[var__main_column, var__main_under] / 13].ToString(cul);
-						var__main_suitstr = var__main_tempstr;
-						var__main_tempstr = var__main_suitstr + " " + var__main_depth + " Left";
+						var__main_tempstr = var__main_tempstr + "CDHS"[var__main_images[var__main_column, var__main_under] / 13].ToString(cul);
+						var__main_tempstr = var__main_tempstr + " " + var__main_depth + " Left";
 					}
 				}
 				else var__main_tempstr = "";
@@ -1083,11 +1076,9 @@ namespace Dbasic
 			try
 			{
 				string var__main_depth = "";
-				string var__main_depthstr = "";
 
 
-				var__main_depthstr = (((var__main_i == "" ? 0 : Double.Parse(var__main_i, cul)) - 1)).ToString(cul);
-				int var__main_column = (int)(var__main_depthstr == "" ? 0 : Double.Parse(var__main_depthstr, cul));
+				int var__main_column = (int)((var__main_i == "" ? 0 : Double.Parse(var__main_i, cul)) - 1);
 
 				Other.Sound(System.IO.Path.Combine(b4pdir, "Deal.wav"));
 				string tmp0 = var__main_tableaudepth[var__main_column];
@@ -1115,12 +1106,12 @@ namespace Dbasic
 				string var__main_depth1 = "";
 				string var__main_depth2 = "";
 
-				var__main_selected[(int)((double)var__main_selections)] = (int)(var__main_this - 1) == 0 ? 0 : (var__main_this - 1);
+				var__main_selected[var__main_selections] = var__main_this - 1;
 				var__main_selections = (int)(var__main_selections + 1);
 				if ((var__main_selections).ToString(cul).ToLower(cul) == ("1").ToString(cul).ToLower(cul))
 				{
 					string tmp0 = var__main_tableaudepth[(int)((double)var__main_selected[(int)(0)])];
-					var__main_depth1 = tmp0 == null ? "" : var__main_depth1 = tmp0;
+					var__main_depth1 = tmp0 == null ? "" : tmp0;
 					if ((((double)var__main_tableau[(int)((double)var__main_selected[(int)(0)]), 
 								 (int)(((((string)var__main_depth1) == "") ? 0 : Double.Parse((string) var__main_depth1, cul)) - 1)]).ToString(cul).ToLower(cul) == ("13").ToString(cul).ToLower(cul)))
 					{
@@ -1132,9 +1123,9 @@ namespace Dbasic
 				if ((var__main_selections).ToString(cul).ToLower(cul) == ("2").ToString(cul).ToLower(cul))
 				{
 					string tmp1 = var__main_tableaudepth[(int)((double)var__main_selected[(int)(0)])];
-					var__main_depth1 = tmp1 == null ? "" : var__main_depth1 = tmp1;
+					var__main_depth1 = tmp1 == null ? "" : tmp1;
 					string tmp2 = var__main_tableaudepth[(int)((double)var__main_selected[(int)(1)])];
-					var__main_depth2 = tmp2 == null ? "" : var__main_depth2 = tmp2;
+					var__main_depth2 = tmp2 == null ? "" : tmp2;
 					if ((((double)var__main_tableau[(int)((double)var__main_selected[(int)(0)]), 
 								 (int)(((((string)var__main_depth1) == "") ? 0 : Double.Parse((string) var__main_depth1, cul)) - 1)]) + 
 								((double)var__main_tableau[(int)((double)var__main_selected[(int)(1)]), 
@@ -1171,10 +1162,10 @@ namespace Dbasic
 
 				var__main_removestr = (var__main_this + 1).ToString(cul);
 				string tmp0 = var__main_tableaudepth[(int)((double)var__main_this)];
-				var__main_depth = tmp0 == null ? "" : var__main_depth = tmp0;
+				var__main_depth = tmp0 == null ? "" : tmp0;
 				var__main_tableaudepth[(int)((double)var__main_this)] = ((double)((((string)var__main_depth) == "") ? 0 : Double.Parse((string) var__main_depth, cul)) - 1).ToString(cul);
 				string tmp1 = var__main_tableaudepth[(int)((double)var__main_this)];
-				var__main_btndepth = tmp1 == null ? "" : var__main_btndepth = tmp1;
+				var__main_btndepth = tmp1 == null ? "" : tmp1;
 				if (LCompareEqual(var__main_btndepth, "0"))
 				{
 					if ((var__main_removestr == "" ? 0 : Double.Parse(var__main_removestr, cul)) < 6)
